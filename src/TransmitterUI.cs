@@ -78,9 +78,9 @@ public class TransmitterUI : MonoBehaviour, IDragHandler, IEventSystemHandler, I
         }
         trans.transform.position = Camera.main.ScreenToWorldPoint(eventData.position);
 
-        // ScreenToWorldPoint keeps the camera's z, so z is forced to 100 so the tower is not at
-        // the camera plane.
-        Vector3 pos = new Vector3(trans.transform.position.x,trans.transform.position.y,100);
+        // ScreenToWorldPoint keeps the camera's z, so z is forced to 0, the field's plane, where
+        // monsters measure their distance to it.
+        Vector3 pos = new Vector3(trans.transform.position.x,trans.transform.position.y,0);
         trans.transform.position = pos;
         
 	    
@@ -105,7 +105,7 @@ public class TransmitterUI : MonoBehaviour, IDragHandler, IEventSystemHandler, I
         // Stock is spent only on a successful drop onto the field.
         GameController.ownedTransmittters[transmitterLevel] -= 1;
 	    trans.transform.position = Camera.main.ScreenToWorldPoint(eventData.position);
-        Vector3 pos = new Vector3(trans.transform.position.x,trans.transform.position.y,100);
+        Vector3 pos = new Vector3(trans.transform.position.x,trans.transform.position.y,0);
         trans.transform.position = pos;
 	    
 	    // Clearing this lets the player pick the tower up again by holding the mouse on it.

@@ -173,6 +173,14 @@ public class Jobs
     }
 
     [Fact]
+    public void TowerDroppedFromTheShopLuresAMonsterInRange()
+    {
+        Placed("11", "1.5");
+        Run("wait 5.5");
+        Assert.True(GameObject.Find("Monster").transform.position.y > 0.2f);
+    }
+
+    [Fact]
     public void HoldingATowerLiftsItAndReleasingDropsIt()
     {
         GameObject tower = Placed("-3", "-2");
