@@ -97,6 +97,7 @@ public class TransmitterUI : MonoBehaviour, IDragHandler, IEventSystemHandler, I
         // kept.
         if(eventData.pointerCurrentRaycast.gameObject!=null){
 	        if(eventData.pointerCurrentRaycast.gameObject.GetComponentInParent<Canvas>()){
+	            Transmitter.activeTransmitters.Remove(trans);
 	            DestroyImmediate(trans.gameObject);
 	            return;
 	        }

@@ -152,7 +152,9 @@ public class Jobs
         Assert.Equal(0, Count("Tower0"));
         Run("click Plus0", "drag 0 ui");
         Assert.Equal(0, Count("Tower0"));
-        Assert.Equal(1, GameController.ownedTransmittters[0]);
+        Assert.All(Transmitter.activeTransmitters, t => Assert.True(t));
+        GameController.Instance.FinishLevel();
+        Assert.Equal(new[] { 1, 0, 0 }, GameController.ownedTransmittters);
     }
 
     [Fact]
