@@ -24,10 +24,14 @@ public class Object
     /// Copies the GameObject with its children and components, field by field; a field that points
     /// inside the copied object points at the copy. The copy then wakes.
     /// </summary>
-    public static T Instantiate<T>(T original) where T : Object
+    public static T Instantiate<T>(T original) where T : Object => Clone(original, Owner(original).transform.localPosition);
+
+    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Clone(original, position);
+
+    static T Clone<T>(T original, Vector3 position) where T : Object
     {
         var map = new Dictionary<Object, Object>();
-        Copy(original as GameObject ?? ((Component)(Object)original).gameObject, map);
+        Copy(Owner(original), map).transform.localPosition = position;
         foreach (Object copy in map.Values.Where(v => v is Component && !(v is Transform)))
         {
             for (Type t = copy.GetType(); t != typeof(Object); t = t.BaseType)
@@ -45,12 +49,8 @@ public class Object
         return (T)map[original];
     }
 
-    public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-    {
-        T copy = Instantiate(original);
-        (copy as GameObject ?? ((Component)(Object)copy).gameObject).transform.position = position;
-        return copy;
-    }
+    /// <summary>The GameObject itself, or the one a component is on.</summary>
+    static GameObject Owner(Object obj) => obj as GameObject ?? ((Component)obj).gameObject;
 
     static GameObject Copy(GameObject source, Dictionary<Object, Object> map)
     {
@@ -79,7 +79,7 @@ public class Object
 
     public static void DestroyImmediate(Object obj) => Engine.Remove(obj);
 
-    public static void DontDestroyOnLoad(Object target) => (target as GameObject ?? ((Component)target).gameObject).kept = true;
+    public static void DontDestroyOnLoad(Object target) => Owner(target).kept = true;
 
     public static T FindObjectOfType<T>() where T : Object =>
         Engine.live.Where(g => g).SelectMany(g => g.components).OfType<T>().FirstOrDefault(c => c);
