@@ -117,7 +117,8 @@ public class Harvester : MonoBehaviour {
 
     private void OnDestroy()
     {
-        // Any destruction, eaten or otherwise, ends the level through FinishLevel.
-        GameController.Instance.FinishLevel();
+        // Being eaten ends the level; a carried harvester goes with the level that FlewAway already ended.
+        if (transform.parent == null)
+            GameController.Instance.FinishLevel();
     }
 }

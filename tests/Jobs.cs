@@ -113,6 +113,9 @@ public class Jobs
         Run("wait 1.2");
         Assert.Equal(score, GameController.levelScore);
         Assert.True(harvester && monster);
+        Object.Destroy(harvester.gameObject);
+        Run("wait 0.02");
+        Assert.Equal("Level", Scene);
     }
 
     [Fact]
