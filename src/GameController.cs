@@ -60,13 +60,13 @@ public class GameController : Singleton<GameController> {
 
         // The pick-up Delay values matched to each tier; a placed tower counts back to the slot
         // whose value equals its Delay.
-        int[] rewardPizza = { 1, 2, 3 };
+        int[] tierDelays = { 1, 2, 3 };
 
         for (int i = 0; i < ownedTransmittters.Length; i++)
         {
-            int reward = rewardPizza[i];
+            int tierDelay = tierDelays[i];
             
-            ownedTransmittters[i] += Transmitter.activeTransmitters.Count(x => x.Delay == reward);
+            ownedTransmittters[i] += Transmitter.activeTransmitters.Count(x => x.Delay == tierDelay);
 
         }
         // Cleared before the scene changes so the list holds no destroyed towers next level.

@@ -15,7 +15,7 @@ public class Harvester : MonoBehaviour {
 
     public float WaveRange => waveRange;
 
-    float timeTillLastPulse = 0;
+    float timeSinceLastPulse = 0;
     [SerializeField] [Header("Fuel")]
     int fuelPerPulse = 100;
     [SerializeField]
@@ -71,14 +71,14 @@ public class Harvester : MonoBehaviour {
     {
         // Accumulates fixed-step time; a fuel pulse fires only once the count is strictly above
         // fuelFreqInSeconds.
-        if(timeTillLastPulse < fuelFreqInSeconds)
+        if(timeSinceLastPulse < fuelFreqInSeconds)
         {
-            timeTillLastPulse += Time.fixedDeltaTime;
+            timeSinceLastPulse += Time.fixedDeltaTime;
         }
-        if(timeTillLastPulse > fuelFreqInSeconds)
+        if(timeSinceLastPulse > fuelFreqInSeconds)
         {
             GetFuelIfPossible();
-            timeTillLastPulse = 0;
+            timeSinceLastPulse = 0;
         }
     }
     

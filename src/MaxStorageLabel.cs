@@ -5,10 +5,10 @@ using UnityEngine.UI;
 /// </summary>
 public class MaxStorageLabel : MonoBehaviour
 {
-    Text balanceLabel;
+    Text maxStorageLabel;
     void Start()
     {
-        balanceLabel = GetComponent<Text>();
-        balanceLabel.text = GameController.maxStorage.ToString();
+        maxStorageLabel = GetComponent<Text>();
+        maxStorageLabel.text = GameController.maxStorage.ToString();
     }
 }

@@ -1,12 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
 public class StorageLabel : MonoBehaviour {
-    Text balanceLabel;
+    Text storageLabel;
     void Start () {
-        balanceLabel = GetComponent<Text>();
+        storageLabel = GetComponent<Text>();
 	}
 	void Update () {
         // "####" renders zero as an empty string.
-        balanceLabel.text = GameController.levelScore.ToString("####");
+        storageLabel.text = GameController.levelScore.ToString("####");
 	}
 }

@@ -2,9 +2,9 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 public class SumUpLabelList : MonoBehaviour {
-    Text balanceLabel;
+    Text sumUpLabel;
     void Start () {
-        balanceLabel = GetComponent<Text>();
+        sumUpLabel = GetComponent<Text>();
 	}
 	void Update () {
         // Lines: score, bank, tax, blank, then the carried-over total; the order must match the
@@ -15,6 +15,6 @@ public class SumUpLabelList : MonoBehaviour {
         builder.AppendLine(GameController.imperatortax.ToString());
         builder.AppendLine();
         builder.AppendLine(GameController.LevelEndSum.ToString());
-        balanceLabel.text = builder.ToString();
+        sumUpLabel.text = builder.ToString();
     }
 }
