@@ -17,7 +17,7 @@ public class GameController : Singleton<GameController> {
     /// <summary>
     /// One slot per tower tier, in the same order as TransmitterUI.transmitterLevel.
     /// </summary>
-    public static int[] ownedTransmittters = new int[3];
+    public static int[] ownedTransmitters = new int[3];
 
     float callingTime = 0;
     
@@ -62,11 +62,11 @@ public class GameController : Singleton<GameController> {
         // whose value equals its Delay.
         int[] tierDelays = { 1, 2, 3 };
 
-        for (int i = 0; i < ownedTransmittters.Length; i++)
+        for (int i = 0; i < ownedTransmitters.Length; i++)
         {
             int tierDelay = tierDelays[i];
             
-            ownedTransmittters[i] += Transmitter.activeTransmitters.Count(x => x.Delay == tierDelay);
+            ownedTransmitters[i] += Transmitter.activeTransmitters.Count(x => x.Delay == tierDelay);
 
         }
         // Cleared before the scene changes so the list holds no destroyed towers next level.
@@ -107,6 +107,6 @@ public class GameController : Singleton<GameController> {
     {
         bank = 0;
         levelScore = 0;
-        ownedTransmittters = new int[3];
+        ownedTransmitters = new int[3];
     }
 }

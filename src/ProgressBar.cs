@@ -27,7 +27,7 @@ public class ProgressBar : MonoBehaviour
         fill.localScale = new Vector3(value, 1, 1);
     }
 
-    public void SetPositiion(Vector3 worldPosition)
+    public void SetPosition(Vector3 worldPosition)
     {
         transform.position = Camera.main.WorldToScreenPoint(worldPosition);
     }

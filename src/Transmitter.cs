@@ -162,7 +162,7 @@ public class Transmitter : MonoBehaviour {
         // and stops pulsing.
         if (Input.GetMouseButton(0) && mouseOver && !isBeingMoved && !isDraggedByUI)
         {
-            GUIController.Instance.GetProgressBar.SetPositiion(transform.position);
+            GUIController.Instance.GetProgressBar.SetPosition(transform.position);
             GUIController.Instance.GetProgressBar.Show();
             GUIController.Instance.GetProgressBar.UpdateProgress(mouseCounter / pickUpDelay, 1);
             mouseCounter += Time.deltaTime;

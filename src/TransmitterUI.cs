@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Shop entry and drag source for one tower tier; transmitterLevel indexes ownedTransmittters.
+/// Shop entry and drag source for one tower tier; transmitterLevel indexes ownedTransmitters.
 /// </summary>
 public class TransmitterUI : MonoBehaviour, IDragHandler, IEventSystemHandler, IBeginDragHandler, IEndDragHandler
 {
@@ -35,7 +35,7 @@ public class TransmitterUI : MonoBehaviour, IDragHandler, IEventSystemHandler, I
         radius.text = transmitterPrefab.Range.ToString();
         delay.text = transmitterPrefab.Delay.ToString();
         cost.text = transmitterPrefab.Cost.ToString();
-        count.text = GameController.ownedTransmittters[transmitterLevel].ToString();
+        count.text = GameController.ownedTransmitters[transmitterLevel].ToString();
     }
 
     void AddOwnedTransmitter()
@@ -45,12 +45,12 @@ public class TransmitterUI : MonoBehaviour, IDragHandler, IEventSystemHandler, I
         if((GameController.bank-transmitterPrefab.Cost)>=0)
         {
             GameController.bank -= transmitterPrefab.Cost;
-            GameController.ownedTransmittters[transmitterLevel] += 1;
+            GameController.ownedTransmitters[transmitterLevel] += 1;
         }
     }
     void Update()
     {
-        count.text = GameController.ownedTransmittters[transmitterLevel].ToString();
+        count.text = GameController.ownedTransmitters[transmitterLevel].ToString();
     }
 
 	#region IBeginDragHandler, IDragHandler, IEndDragHandler implementation
@@ -59,7 +59,7 @@ public class TransmitterUI : MonoBehaviour, IDragHandler, IEventSystemHandler, I
 	{
 	    // With no owned towers nothing is spawned, so trans stays unset; the later handlers repeat
 	    // this check for that reason.
-	    if(GameController.ownedTransmittters[transmitterLevel]<=0 )
+	    if(GameController.ownedTransmitters[transmitterLevel]<=0 )
 	    {
 	        return;
 	    }
@@ -72,7 +72,7 @@ public class TransmitterUI : MonoBehaviour, IDragHandler, IEventSystemHandler, I
 	public void OnDrag (PointerEventData eventData)
 	{
 
-        if(GameController.ownedTransmittters[transmitterLevel]<=0)
+        if(GameController.ownedTransmitters[transmitterLevel]<=0)
         {
             return;
         }
@@ -88,7 +88,7 @@ public class TransmitterUI : MonoBehaviour, IDragHandler, IEventSystemHandler, I
 
 	public void OnEndDrag (PointerEventData eventData)
 	{
-        if(GameController.ownedTransmittters[transmitterLevel]<=0)
+        if(GameController.ownedTransmitters[transmitterLevel]<=0)
         {
             return;
         }
@@ -104,7 +104,7 @@ public class TransmitterUI : MonoBehaviour, IDragHandler, IEventSystemHandler, I
 	    }
 
         // Stock is spent only on a successful drop onto the field.
-        GameController.ownedTransmittters[transmitterLevel] -= 1;
+        GameController.ownedTransmitters[transmitterLevel] -= 1;
 	    trans.transform.position = Camera.main.ScreenToWorldPoint(eventData.position);
         Vector3 pos = new Vector3(trans.transform.position.x,trans.transform.position.y,0);
         trans.transform.position = pos;

@@ -16,7 +16,7 @@ public class Jobs
         Engine.Reset();
         GameController.bank = 100;
         GameController.levelScore = 0;
-        GameController.ownedTransmittters = new int[3];
+        GameController.ownedTransmitters = new int[3];
         Transmitter.activeTransmitters.Clear();
         Host.Start();
     }
@@ -145,7 +145,7 @@ public class Jobs
         Assert.Equal((4f, 1f), (GameObject.Find("Tower0").transform.position.x, GameObject.Find("Tower0").transform.position.y));
         entry.OnEndDrag(new PointerEventData { position = new Vector3(-3, -2, 0) });
         Assert.Equal((-3f, -2f), (GameObject.Find("Tower0").transform.position.x, GameObject.Find("Tower0").transform.position.y));
-        Assert.Equal(0, GameController.ownedTransmittters[0]);
+        Assert.Equal(0, GameController.ownedTransmitters[0]);
     }
 
     [Fact]
@@ -157,7 +157,7 @@ public class Jobs
         Assert.Equal(0, Count("Tower0"));
         Assert.All(Transmitter.activeTransmitters, t => Assert.True(t));
         GameController.Instance.FinishLevel();
-        Assert.Equal(new[] { 1, 0, 0 }, GameController.ownedTransmittters);
+        Assert.Equal(new[] { 1, 0, 0 }, GameController.ownedTransmitters);
     }
 
     [Fact]
@@ -236,7 +236,7 @@ public class Jobs
         Assert.Equal(GameObject.Find("Carryall").transform, GameObject.Find("Harvester").transform.parent);
         Run("wait 2");
         Assert.Equal("ProgressScene", Scene);
-        Assert.Equal(new[] { 1, 0, 0 }, GameController.ownedTransmittters);
+        Assert.Equal(new[] { 1, 0, 0 }, GameController.ownedTransmitters);
         Assert.Empty(Transmitter.activeTransmitters);
         Run("click Next", "wait 0.1");
         Assert.Equal("Level", Scene);
@@ -275,7 +275,7 @@ public class Jobs
         Run("click Restart", "wait 0.1");
         Assert.Equal("Level", Scene);
         Assert.Equal((0, 0), (GameController.bank, GameController.levelScore));
-        Assert.Equal(new[] { 0, 0, 0 }, GameController.ownedTransmittters);
+        Assert.Equal(new[] { 0, 0, 0 }, GameController.ownedTransmitters);
     }
 
     [Fact]
