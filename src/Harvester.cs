@@ -33,8 +33,8 @@ public class Harvester : MonoBehaviour {
         while (true)
         {
             EventManager.Instance.BaseTransmitterCalling(transform.position);
-            GameObject sound = Instantiate(harvesterSound, transform.position, transform.rotation) as GameObject;
-            GameObject waveImpulse = Instantiate(wave, transform.position, transform.rotation) as GameObject;
+            Instantiate(harvesterSound, transform.position, transform.rotation);
+            GameObject waveImpulse = Instantiate(wave, transform.position, transform.rotation);
             // The value is used as a diameter for scale, so range is doubled.
             waveImpulse.GetComponent<Wave>().Range = waveRange*2;
 
@@ -105,8 +105,8 @@ public class Harvester : MonoBehaviour {
         if(collision.transform.tag == "Monster"
             && transform.parent == null)
         {
-            GameObject smoke = Instantiate(devouringMonster, transform.position, transform.rotation) as GameObject;
-            GameObject devSmoke = Instantiate(smokeDevour, transform.position, transform.rotation) as GameObject;
+            Instantiate(devouringMonster, transform.position, transform.rotation);
+            Instantiate(smokeDevour, transform.position, transform.rotation);
             Destroy(collision.gameObject);
             Destroy(gameObject);
             // Being eaten loses all fuel gathered this level.

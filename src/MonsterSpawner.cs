@@ -18,7 +18,7 @@ public class MonsterSpawner : MonoBehaviour {
         int i = 0;
         // spawnCount is a float, so a fraction adds one more spawn.
         while (i < spawnCount){
-            GameObject enemy = Instantiate(monster, transform.position, transform.rotation) as GameObject;
+            Instantiate(monster, transform.position, transform.rotation);
             yield return new WaitForSeconds(Random.Range(min, max));
             i ++;
         }

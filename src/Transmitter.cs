@@ -70,7 +70,7 @@ public class Transmitter : MonoBehaviour {
             // Waits for the stomp animation before signalling monsters.
             yield return new WaitForSeconds(.32f);
             EventManager.Instance.TransmitterCalling();
-            GameObject stomp = Instantiate(stompSound, transform.position, transform.rotation) as GameObject;
+            Instantiate(stompSound, transform.position, transform.rotation);
             MakeWave();
             yield return new WaitForSeconds(frequency);
             
@@ -79,9 +79,9 @@ public class Transmitter : MonoBehaviour {
 
     void MakeWave()
     {
-        GameObject waveImpulse = Instantiate(wave, transform.position, transform.rotation) as GameObject;
+        GameObject waveImpulse = Instantiate(wave, transform.position, transform.rotation);
         // Parented so the ring follows the tower if it moves.
-        waveImpulse.transform.parent = this.transform;
+        waveImpulse.transform.parent = transform;
         waveImpulse.GetComponent<Wave>().Range = range * 2;
     }
     #endregion
@@ -131,7 +131,7 @@ public class Transmitter : MonoBehaviour {
             GetComponent<CircleCollider2D>().enabled = true;
             // Clears any speed gained from collisions while the tower was moved.
             GetComponent<Rigidbody2D>().velocity = new Vector3(0, 0, 0);
-            GameObject smoke = Instantiate(smokeOnStomp, transform.position, transform.rotation) as GameObject;
+            Instantiate(smokeOnStomp, transform.position, transform.rotation);
             Invoke("Place", placeDelay);
             solidOutline.Hide();
             pickUp.Play();
@@ -169,7 +169,7 @@ public class Transmitter : MonoBehaviour {
             if (mouseCounter > pickUpDelay)
             {
                 isBeingMoved = true;
-                GameObject smoke = Instantiate(smokeOnStomp, transform.position, transform.rotation) as GameObject;
+                Instantiate(smokeOnStomp, transform.position, transform.rotation);
                 // Stops the wave loop; Place restarts it when the tower is dropped.
                 StopAllCoroutines();
                 mouseCounter = 0;
@@ -190,8 +190,8 @@ public class Transmitter : MonoBehaviour {
         // A carried tower cannot be eaten.
         if (collision.transform.tag == "Monster" && !isBeingMoved)
         {
-            GameObject smoke = Instantiate(devouringMonster, transform.position, transform.rotation) as GameObject;
-            GameObject devSmoke = Instantiate(smokeOnDevour, transform.position, transform.rotation) as GameObject;
+            Instantiate(devouringMonster, transform.position, transform.rotation);
+            Instantiate(smokeOnDevour, transform.position, transform.rotation);
             GUIController.Instance.GetProgressBar.Hide();
             // Removed from the list before Destroy so monsters stop targeting it.
             activeTransmitters.Remove(this);

@@ -80,8 +80,7 @@ public class TransmitterUI : MonoBehaviour, IDragHandler, IEventSystemHandler, I
 
         // ScreenToWorldPoint keeps the camera's z, so z is forced to 0, the field's plane, where
         // monsters measure their distance to it.
-        Vector3 pos = new Vector3(trans.transform.position.x,trans.transform.position.y,0);
-        trans.transform.position = pos;
+        trans.transform.position = new Vector3(trans.transform.position.x,trans.transform.position.y,0);
         
 	    
 	}
@@ -106,8 +105,7 @@ public class TransmitterUI : MonoBehaviour, IDragHandler, IEventSystemHandler, I
         // Stock is spent only on a successful drop onto the field.
         GameController.ownedTransmitters[transmitterLevel] -= 1;
 	    trans.transform.position = Camera.main.ScreenToWorldPoint(eventData.position);
-        Vector3 pos = new Vector3(trans.transform.position.x,trans.transform.position.y,0);
-        trans.transform.position = pos;
+        trans.transform.position = new Vector3(trans.transform.position.x,trans.transform.position.y,0);
 	    
 	    // Clearing this lets the player pick the tower up again by holding the mouse on it.
 	    trans.isDraggedByUI = false;
