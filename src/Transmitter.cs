@@ -130,7 +130,7 @@ public class Transmitter : MonoBehaviour {
             
             GetComponent<CircleCollider2D>().enabled = true;
             // Clears any speed gained from collisions while the tower was moved.
-            GetComponent<Rigidbody2D>().velocity = new Vector3(0, 0, 0);
+            GetComponent<Rigidbody2D>().velocity = Vector2.zero;
             Instantiate(smokeOnStomp, transform.position, transform.rotation);
             Invoke("Place", placeDelay);
             solidOutline.Hide();

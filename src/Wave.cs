@@ -29,7 +29,7 @@ public class Wave : MonoBehaviour {
 
     private void Start()
     {
-        waveComponent.transform.localScale = new Vector3(0, 0, 0);
+        waveComponent.transform.localScale = Vector3.zero;
         StartCoroutine(EmitWave());
         // Lifetime is separate from growth; destroyAfter sets how long the ring stays.
         Invoke("Destr", destroyAfter);
