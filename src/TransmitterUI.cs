@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// Shop entry and drag source for one tower tier; transmitterLevel indexes ownedTransmitters.
 /// </summary>
-public class TransmitterUI : MonoBehaviour, IDragHandler, IEventSystemHandler, IBeginDragHandler, IEndDragHandler
+public class TransmitterUI : MonoBehaviour, IDragHandler, IBeginDragHandler, IEndDragHandler
 {
     [Range(0, 2)]
     [SerializeField]
