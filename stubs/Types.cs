@@ -19,7 +19,7 @@ public struct Vector3
     public static Vector3 zero => new Vector3();
     public static Vector3 up => new Vector3(0, 1, 0);
     public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
-    public Vector3 normalized => magnitude > 1e-5f ? this * (1 / magnitude) : new Vector3();
+    public Vector3 normalized => magnitude > 1e-5f ? this * (1 / magnitude) : zero;
 
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
